@@ -67,9 +67,7 @@ namespace buildSamples
 				p.StartInfo = new System.Diagnostics.ProcessStartInfo(cmds[0], cmds[1]);
 				p.StartInfo.UseShellExecute = false;
 				p.Start();
-				// Waits at most 10 seconds per build, so a longer build may still be running when
-				// the next one starts.
-				p.WaitForExit(10000);
+				p.WaitForExit();
 			}
 
 			public void buildProject(string projFile)
