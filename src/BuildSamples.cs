@@ -21,6 +21,11 @@ namespace buildSamples
 		{
 			RegistryKey HKLM = Registry.LocalMachine;
 			RegistryKey rKey = HKLM.OpenSubKey("SOFTWARE\\Microsoft\\VisualStudio\\7.0");
+			if(rKey == null)
+			{
+				Console.Error.WriteLine("Visual Studio .NET not found: no registry key HKLM\\SOFTWARE\\Microsoft\\VisualStudio\\7.0");
+				Environment.Exit(1);
+			}
 			String installDir = (String) rKey.GetValue("InstallDir");
 			rKey.Close();
 			HKLM.Close();
@@ -68,12 +73,14 @@ namespace buildSamples
 				p.StartInfo.UseShellExecute = false;
 				p.Start();
 				p.WaitForExit();
+				p.Close();
 			}
 
 			public void buildProject(string projFile)
 			{
-				string commandLine = m_prog
-					+ "?\"" + projFile + "\"";
+				// Braces in the paths are doubled so that String.Format leaves them as they are.
+				string commandLine = (m_prog
+					+ "?\"" + projFile + "\"").Replace("{", "{{").Replace("}", "}}");
 
 				if(this.m_clean)
 				{
@@ -86,7 +93,7 @@ namespace buildSamples
 						// With no configuration named, the clean runs once here and the loop below
 						// does nothing.
 						commandLine += " /clean";
-						doBuild(commandLine);
+						doBuild(String.Format(commandLine));
 					}
 				}
 				else
